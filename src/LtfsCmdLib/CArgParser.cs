@@ -148,8 +148,7 @@ namespace LtfsCmdLib
         {
             if (!OptNameIsCaseSensitive)
             {
-                // The result is discarded, so names are stored with the case they were typed in.
-                strOptName.ToUpper();
+                strOptName = strOptName.ToUpper();
             }
 
             List<string> roOptValue;

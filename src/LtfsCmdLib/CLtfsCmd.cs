@@ -29,8 +29,8 @@ namespace LtfsCmdLib
         public IList<string> ArgErrMsgs { get { return m_roArgErrs; } }
 
         /// <summary>
-        /// Compared against the parsed option name exactly as typed, so "/?" sets help and only
-        /// that spelling matches.
+        /// Compared against the parsed option name, which the parser upper-cases unless
+        /// OptNameIsCaseSensitive is set, so "/?" sets help.
         /// </summary>
         protected string m_strOptHelp = "?";
         public string OptHelp { get { return m_strOptHelp; } set { m_strOptHelp = value; } }

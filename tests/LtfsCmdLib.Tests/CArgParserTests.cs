@@ -53,5 +53,22 @@ namespace LtfsCmdLib.Tests
             Assert.Equal(new[] { "1", "2" }, astrGot);
             Assert.Equal(new[] { "Z" }, roParser.InvalidArgs);
         }
+
+        [Fact]
+        public void OptionNames_AreCaseInsensitiveUnlessSetOtherwise()
+        {
+            CArgParser roParser = new CArgParser();
+            List<string> astrGot = new List<string>();
+            roParser.SetArgHandler("", (strOpt, astrVal) => true);
+            roParser.SetArgHandler("D", (strOpt, astrVal) => { astrGot.AddRange(astrVal); return true; });
+            roParser.ParseArgs(new[] { "/d:E", "/D:F" });
+
+            Assert.True(roParser.HandleArgs());
+            Assert.Equal(new[] { "E", "F" }, astrGot);
+
+            roParser = new CArgParser { OptNameIsCaseSensitive = true };
+            roParser.ParseArgs(new[] { "/d:E", "/D:F" });
+            Assert.Equal(new[] { "", "d", "D" }, roParser.GetOptNames());
+        }
     }
 }
