@@ -220,12 +220,20 @@ namespace LtfsCmdLib
 
         public void SetArgHandler(string strArgName, DArgHandler dlgChecker)
         {
+            if (!OptNameIsCaseSensitive)
+            {
+                strArgName = strArgName.ToUpper();
+            }
             m_roArgHandlers[strArgName] = dlgChecker;
         }
 
         public DArgHandler GetArgHandler(string strArgName)
         {
             DArgHandler dlgHandler;
+            if (!OptNameIsCaseSensitive)
+            {
+                strArgName = strArgName.ToUpper();
+            }
             if (!m_roArgHandlers.TryGetValue(strArgName, out dlgHandler))
             {
                 dlgHandler = null;

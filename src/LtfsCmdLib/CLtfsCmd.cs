@@ -29,8 +29,8 @@ namespace LtfsCmdLib
         public IList<string> ArgErrMsgs { get { return m_roArgErrs; } }
 
         /// <summary>
-        /// Compared against the parsed option name, which the parser upper-cases unless
-        /// OptNameIsCaseSensitive is set, so "/?" sets help.
+        /// Compared against the parsed option name; unless OptNameIsCaseSensitive is set, both are
+        /// upper-cased, so "/?" sets help.
         /// </summary>
         protected string m_strOptHelp = "?";
         public string OptHelp { get { return m_strOptHelp; } set { m_strOptHelp = value; } }
@@ -258,7 +258,7 @@ namespace LtfsCmdLib
         /// </summary>
         public bool HandleArg_Default(string strOpt, IEnumerable<string> astrVal)
         {
-            if (strOpt.Equals(OptHelp))
+            if (strOpt.Equals(ArgParser.OptNameIsCaseSensitive ? OptHelp : OptHelp.ToUpper()))
             {
                 IsOptHelpSet = true;
                 return true;

@@ -66,6 +66,12 @@ namespace LtfsCmdLib.Tests
             Assert.True(roParser.HandleArgs());
             Assert.Equal(new[] { "E", "F" }, astrGot);
 
+            roParser = new CArgParser();
+            roParser.SetArgHandler("", (strOpt, astrVal) => true);
+            roParser.SetArgHandler("d", (strOpt, astrVal) => true);
+            roParser.ParseArgs(new[] { "/D:E" });
+            Assert.True(roParser.HandleArgs());
+
             roParser = new CArgParser { OptNameIsCaseSensitive = true };
             roParser.ParseArgs(new[] { "/d:E", "/D:F" });
             Assert.Equal(new[] { "", "d", "D" }, roParser.GetOptNames());

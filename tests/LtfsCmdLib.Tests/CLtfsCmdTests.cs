@@ -118,6 +118,10 @@ namespace LtfsCmdLib.Tests
             Assert.Equal("Usage: test /D:letter,address" + Environment.NewLine
                 + "LTFS60240E The argument {0} is not needed." + Environment.NewLine, m_strOut);
             Assert.Equal("", m_strErr);
+
+            roCmd = new CTestCmd { OptHelp = "h" };
+            Assert.Equal(1, RunCaptured(roCmd, "/H"));
+            Assert.True(roCmd.IsOptHelpSet);
         }
 
         [Fact]
