@@ -57,8 +57,7 @@ namespace LtfsCmdLib
                 */
                 System.Reflection.Assembly asmEntryAssembly = System.Reflection.Assembly.GetEntryAssembly();
                 System.Reflection.AssemblyName asmName = asmEntryAssembly.GetName();
-                string strName = string.Copy(asmName.Name);
-                return strName;
+                return asmName.Name;
             }
         }
         /// <summary>
