@@ -160,14 +160,12 @@ namespace LtfsCmdLib
 
             if (!ReferenceEquals(strOptValue, null))
             {
-                {
-                    string[] astrOptVal;
-                    string[] astrDelimiter = { ValDelimiter };
-                    // Split keeps empty entries, so "/d:E," gives values "E" and "".
-                    astrOptVal = strOptValue.Split(astrDelimiter, StringSplitOptions.None);
+                string[] astrOptVal;
+                string[] astrDelimiter = { ValDelimiter };
+                // Split keeps empty entries, so "/d:E," gives values "E" and "".
+                astrOptVal = strOptValue.Split(astrDelimiter, StringSplitOptions.None);
 
-                    roOptValue.AddRange(astrOptVal);
-                }
+                roOptValue.AddRange(astrOptVal);
             }
         }
 
